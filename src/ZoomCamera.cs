@@ -1,0 +1,89 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.UI;
+
+/// <summary>
+/// Multiplayer version of the table camera, with faster panning and a wider zoom range.
+/// </summary>
+public class ZoomCamera : MonoBehaviour {
+	Touch[] touches;
+	private bool invertMoveX = false;
+	private bool invertMoveY = false;
+	public float perspectiveZoomSpeed = 0.5f;
+	public float orthoZoomSpeed = 0.5f;
+	private float moveSensitivityX = 0.5f;
+	private float moveSensitivityY = 0.5f;
+
+	void Update () {
+		if (PlayMultiS.instance.isKlik || PlayMultiS.instance.isLookMeja) {
+			if (!GlobalVarMultiS.isGameKelar) {
+				touches = Input.touches;
+				moveCamByTouchDrag ();
+				zoomCamByPinch ();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Runs after Update so drag movement is clamped before rendering.
+	/// </summary>
+	void LateUpdate(){
+		if (PlayMultiS.instance.isKlik || PlayMultiS.instance.isLookMeja) {
+			if (!GlobalVarMultiS.isGameKelar) {
+				Vector3 posn = transform.position;
+				transform.position = new Vector3 (
+					Mathf.Clamp (posn.x, -0.52f, 0.54f),
+					transform.position.y, 
+					Mathf.Clamp (posn.z, 1.29f, 1.36f));
+			}
+		}
+	}
+
+	void moveCamByTouchDrag(){
+		// Move the cam based on the touch drag
+		if (touches.Length == 1 && touches[0].phase==TouchPhase.Moved &&
+			!GlobalVarMultiS.isTouchKartu) {
+			Vector2 deltaPos = touches [0].deltaPosition;
+			// With 0.5 sensitivity a 100 pixel drag at 60 fps moves about 0.83 units, more than
+			// three times the single-player rate.
+			float movementX = deltaPos.x * moveSensitivityX * Time.deltaTime;
+			// The camera moves opposite to the finger unless inverted.
+			movementX = invertMoveX ? movementX : movementX * -1;
+			float movementY = deltaPos.y * moveSensitivityY * Time.deltaTime;
+			movementY = invertMoveY ? movementY : movementY * -1;
+			transform.position += new Vector3 (movementX, 0, movementY);
+		}
+	}
+
+	void zoomCamByPinch(){
+		// If there are two touches on the device...
+		if (touches.Length == 2) {
+			// Find the position in the previous frame of each touch.
+			Vector2 touchZero = touches [0].position - touches [0].deltaPosition;
+			Vector2 touchOne = touches [1].position - touches [1].deltaPosition;
+
+			// Find the magnitude of the vector (the distance) between the touches in each frame.
+			float prevTouchDeltaMag = (touchZero - touchOne).magnitude;
+			float touchDeltaMag = (touches [0].position - touches [1].position).magnitude;
+
+			// Find the difference in the distances between each frame.
+			float deltaMagnitudeDiff = prevTouchDeltaMag - touchDeltaMag;
+
+			// Only the property for the active projection affects the view.
+			if (GetComponent<Camera> ().orthographic) {
+				// ... change the orthographic size based on the change in distance between the touches.
+				GetComponent<Camera>().orthographicSize += deltaMagnitudeDiff * orthoZoomSpeed;
+
+				// Make sure the orthographic size never drops below zero.
+				GetComponent<Camera>().orthographicSize = Mathf.Max(GetComponent<Camera>().orthographicSize, 0.1f);
+			}
+			else {
+				// Otherwise change the field of view based on the change in distance between the touches.
+				GetComponent<Camera>().fieldOfView += deltaMagnitudeDiff * perspectiveZoomSpeed;
+
+				// Clamp the field of view to make sure it's between 20 and 74.
+				GetComponent<Camera>().fieldOfView = Mathf.Clamp(GetComponent<Camera>().fieldOfView, 20f, 74f);
+			}
+		}
+	}
+}
