@@ -140,6 +140,7 @@ public class PanelCompS : MonoBehaviour {
             CompetisiS.instance.confirmNamaKomp = judul.text;
             CompetisiS.instance.confirmTprize = priceTkomp;
             CompetisiS.instance.confirmTkomTmode = tkom_tmode;
+            CompetisiS.instance.confirmShow(1);
         } else {
             MenuS.instance.animIn("Koin anda tidak mencukupi untuk memdaftar.");
         }

@@ -20,19 +20,7 @@ public class ShareS : MonoBehaviour {
 		
 	}
 
-    /// <summary>
-    /// Fills the player table with fixed test names, so the posted message always lists the same
-    /// three opponents.
-    /// </summary>
     public void Share () {
-		GlobalVarMMS.initAwal();
-		//Test util
-		GlobalVarMMS.usernamePlayer[0] = "player001";
-		GlobalVarMMS.usernamePlayer[1] = "player002";
-		GlobalVarMMS.usernamePlayer[2] = "player003";
-		GlobalVarMMS.usernamePlayer[3] = "player004";
-		PlayerStatS.instance.unPemain = "player003";
-		GlobalVarMMS.totPemain = 4;
 		string strText = string.Empty;
 		for (int x = 0; x < GlobalVarMMS.totPemain; x++) {
 			if (GlobalVarMMS.usernamePlayer [x] != PlayerStatS.instance.unPemain) {
@@ -50,14 +38,6 @@ public class ShareS : MonoBehaviour {
     }
 
 	public void ShareLink () {
-		GlobalVarMMS.initAwal();
-		//Test util
-		GlobalVarMMS.usernamePlayer[0] = "player001";
-		GlobalVarMMS.usernamePlayer[1] = "player002";
-		GlobalVarMMS.usernamePlayer[2] = "player003";
-		GlobalVarMMS.usernamePlayer[3] = "player004";
-		PlayerStatS.instance.unPemain = "player003";
-		GlobalVarMMS.totPemain = 4;
 		string strText = string.Empty;
 		for (int x = 0; x < GlobalVarMMS.totPemain; x++) {
 			if (GlobalVarMMS.usernamePlayer [x] != PlayerStatS.instance.unPemain) {

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ZendeskWV : MonoBehaviour
+{
+    public void clickHideZendesk()
+    {
+        MenuS.instance.canvasZendesk.SetActive(false);
+    }
+}
