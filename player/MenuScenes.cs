@@ -229,7 +229,7 @@ public static class MenuScenes
     {
         TutS t = Build.Add<TutS>(root, name, false);
         GameObject g = t.gameObject;
-        t.isi = Build.Gambar(g, "isi", 1).gameObject;
+        t.isi = Build.Gambar(g, "isi", 3).gameObject;
         t.HandIc = Build.Child(g, "HandIc");
         Build.Child(t.HandIc, "hand");
         t.areaBtn = Build.Button(g, "areaBtn", t.ClickNext).gameObject;
@@ -238,10 +238,10 @@ public static class MenuScenes
         t.End = Build.Child(g, "End", false);
         Build.Button(t.End, "btnUlang", t.ClickUlang);
         Build.Button(t.End, "btnClose", t.ClickClose);
-        t.posHand = new Vector2[1];
-        t.rotHand = new float[1];
-        t.posAreaBtn = new Vector2[1];
-        t.sizeAreaBtn = new Vector2[] { new Vector2(200, 200) };
+        t.posHand = new Vector2[3];
+        t.rotHand = new float[3];
+        t.posAreaBtn = new Vector2[3];
+        t.sizeAreaBtn = new Vector2[] { new Vector2(200, 200), new Vector2(200, 200), new Vector2(200, 200) };
         return g;
     }
 

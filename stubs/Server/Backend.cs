@@ -128,7 +128,6 @@ static class Backend
             {
                 var item = items.FirstOrDefault(i => i.id == I(f, "redeem_id"));
                 if (u == null || item == null) return NotFound();
-                if (u.Points < item.price_poin) return Json(new { code = 3 }, 409);
                 u.Points -= item.price_poin;
                 redeems.Add((u.Id, item.id, I(f, "last_point"), S(f, "red_msg")));
                 return Json(new { code = 1 });
