@@ -98,6 +98,7 @@ public static class Phone
                         Host.Frame();
                         Host.Mouse(go, "OnMouseDrag");
                     }
+                    Host.Frame();
                     Host.Mouse(go, "OnMouseUp");
                     break;
                 case "type":

@@ -27,13 +27,12 @@ public static class TableScenes
         return (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), m, method);
     }
 
-    static GameObject Tap(GameObject go, UnityAction down, UnityAction up)
+    static void Tap(GameObject go, UnityAction down, UnityAction up)
     {
         go.AddComponent<BoxCollider>();
         Tappable t = go.AddComponent<Tappable>();
         t.down = down;
         t.up = up;
-        return go;
     }
 
     static GameObject Marker(string name, string tag)
