@@ -23,6 +23,7 @@ public class CompetitionListTests
     static string Teks(string path) => Phones.Obj(path).GetComponent<Text>().text;
     static string Error => Teks("MenuRoot/canvasError/frame/errT");
     static Transform List(int tab) => Phones.Obj(C + "/panelCompI/panel" + tab + "/list").transform;
+    static string Tgl(DateTime d) => Hari[(int)d.DayOfWeek] + ",\n" + d.ToString("dd") + " " + Bulan[d.Month - 1] + " " + d.Year;
     static DateTime Waktu(JsonElement e, string f) => DateTime.ParseExact(e.GetProperty(f).GetString(), Fmt, CultureInfo.InvariantCulture);
 
     static JsonElement[] Upcoming(int tab) => JsonDocument.Parse(new HttpClient()
@@ -46,6 +47,7 @@ public class CompetitionListTests
         return C + "/panelCompI/panel0/list/" + nama + "/";
     }
 
+    // The tab's rows as the server lists them now; the phone asked a moment before, so the join word is checked away from the 50 s edge.
     static void SameAsServer(int tab)
     {
         JsonElement[] server = Upcoming(tab);
@@ -57,7 +59,7 @@ public class CompetitionListTests
             DateTime start = Waktu(server[i], "tkom_start");
             Assert.Equal(server[i].GetProperty("tkom_name").GetString(), p.judul.text);
             Assert.Equal(server[i].GetProperty("tkom_regprice").GetInt32().ToString(), p.feeT.text);
-            Assert.Equal(Hari[(int)start.DayOfWeek] + ",\n" + start.ToString("dd") + " " + Bulan[start.Month - 1] + " " + start.Year, p.tgl.text);
+            Assert.Equal(Tgl(start), p.tgl.text);
             Assert.Equal("JAM\n" + start.ToString("HH:mm:ss"), p.timeT.text);
             Assert.Equal("TURNAMEN " + Jenis[tab], p.turnamenT.text);
             double sisa = (start - Waktu(server[i], "servertime")).TotalSeconds;
@@ -121,17 +123,16 @@ public class CompetitionListTests
         Assert.Equal(n - 1, List(0).childCount);
     }
 
+    // Starts 32 days apart: one in each month, the weekday moving on by 4, so all seven come up.
     [Fact]
     public void DayDateAndHourAreWrittenInIndonesianForEveryWeekdayAndMonth()
     {
         OpenList();
-        string[] kasus = ("01-03 Minggu Januari,02-01 Senin Februari,03-02 Selasa Maret,04-07 Rabu April,05-06 Kamis Mei,06-04 Jum'at Juni,"
-            + "07-03 Sabtu Juli,08-08 Minggu Agustus,09-09 Kamis September,10-01 Jum'at Oktober,11-30 Selasa November,12-31 Jum'at Desember").Split(',');
-        for (int i = 0; i < kasus.Length; i++)
+        for (int i = 0; i < 12; i++)
         {
-            string[] k = kasus[i].Split(' ');
-            string row = Row(900 + i, "k" + i, 10, "2027-" + k[0] + "T21:05:30", "2027-01-01T00:00:00");
-            Assert.Equal(k[1] + ",\n" + k[0].Substring(3) + " " + k[2] + " 2027", Teks(row + "tgl"));
+            DateTime d = new DateTime(2027, 1, 3, 21, 5, 30).AddDays(32 * i);
+            string row = Row(900 + i, "k" + i, 10, d.ToString(Fmt), "2027-01-01T00:00:00");
+            Assert.Equal(Tgl(d), Teks(row + "tgl"));
             Assert.Equal("JAM\n21:05:30", Teks(row + "timeT"));
         }
     }
