@@ -123,6 +123,9 @@ public static class TableScenes
         GameObject rot = Build.Child(hud, "buttonRot");
         Tap(Build.Child(rot, "btnLeft"), () => cr.btnDown(0), () => cr.btnUp(0));
         Tap(Build.Child(rot, "btnRight"), () => cr.btnDown(1), () => cr.btnUp(1));
+        LockBtn lb = Build.Image(rot, "btnLock", "kunci0").gameObject.AddComponent<LockBtn>();
+        lb.gambar = Build.Sprites("kunci", 2);
+        Build.OnClick(lb.gameObject, cr.setLockRotCam).onClick.AddListener(lb.changeIcon);
         Set(m, "buttonRot", rot);
         Set(m, "passT", Build.Text(hud, "passT", "", false));
         if (multi)
@@ -135,6 +138,7 @@ public static class TableScenes
 
         PauseS ps = Build.Add<PauseS>(null, "canvasPause", false);
         ps.frame = Build.Image(ps.gameObject, "frame");
+        Build.Text(ps.frame.gameObject, "titleT", "Pause");
         Build.Button(ps.frame.gameObject, "btnResume", Call(m, "ClosePauseScene"));
         Build.Button(ps.frame.gameObject, "btnMenu", Call(m, "backToMenuS"));
         if (multi)
