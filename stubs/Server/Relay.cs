@@ -36,7 +36,9 @@ static class Relay
                 r = rooms.FirstOrDefault(x => x.Quick && x.State == "waiting" && x.Variant == S(f, "variant") && x.Size == I(f, "size")) ?? New(true, f);
                 return Join(r, me, name);
             case "invite":
-                return Join(New(false, f), me, name);
+                // The invitation screen's auto-pick slots: a waiting invitation room of the same size is joined.
+                r = rooms.FirstOrDefault(x => !x.Quick && x.State == "waiting" && x.Size == I(f, "size") && !x.Has(me)) ?? New(false, f);
+                return Join(r, me, name);
             case "invitations":
                 return Json(rooms.Where(x => signedIn.Contains(me) && !x.Quick && x.State == "waiting" && !x.Has(me))
                     .Select(x => new { room = x.Id, inviter = x.Inviter }));

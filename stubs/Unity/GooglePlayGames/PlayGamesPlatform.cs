@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.Json;
 using System.Threading;
-using System.Threading.Tasks;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.Multiplayer;
 using UnityEngine;
@@ -50,7 +49,7 @@ namespace GooglePlayGames
                     if (ok && !instance.watching)
                     {
                         instance.watching = true;
-                        Task.Run(() => instance.WatchInvitations());
+                        new Thread(instance.WatchInvitations) { IsBackground = true }.Start();
                     }
                     authenticated = ok;
                     callback(ok);

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Networking;
 using static GooglePlayGames.PlayGamesPlatform;
@@ -101,7 +100,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
                 return;
             }
             var r = room = new Room { Id = id, Size = size, Listener = listener };
-            Task.Run(() => Poll(r));
+            new Thread(() => Poll(r)) { IsBackground = true }.Start();
         }
 
         static void Call(string op, int roomId, string data = null)
