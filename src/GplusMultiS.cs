@@ -243,7 +243,8 @@ public class GplusMultiS : RealTimeMultiplayerListener
     {
         foreach (string id in participantIds)
         {
-            if (modeRoom == 2 && isInitMulti && PlayMultiS.instance != null)
+            // Players leave the room when their result shows, which can be before ours: not a robot.
+            if (modeRoom == 2 && isInitMulti && PlayMultiS.instance != null && !GlobalVarMultiS.isGameKelar)
             {
                 PlayMultiS.instance.cekSuperUser(id);
             }

@@ -902,10 +902,11 @@ public class PlayMultiS : MonoBehaviour
 		nilaiKartuDitanganAtas = GlobalVarMultiS.arrPlayer [GlobalVarMultiS.turnPlayerKe] [kartuClickKe] [0];
 		nilaiKartuDitanganBawah = GlobalVarMultiS.arrPlayer [GlobalVarMultiS.turnPlayerKe] [kartuClickKe] [1];
 		LogS.instance.displayLog ("\n" + GlobalVarMultiS.usernamePlayer [GlobalVarMultiS.turnPlayerKe] + " : " + nilaiKartuArenaAtas + ", " + nilaiKartuArenaBawah + " = " + nilaiKartuDitanganAtas + ", " + nilaiKartuDitanganBawah + "\n");
-		// Only the 0|0 tile may open the table in this check. Later drops must match either open
-		// end, and the end being checked decides which end cekNilai uses.
+		// A four-player table opens with the 0|0 tile, a smaller one with the lowest dealt tile that
+		// cekKartuInHandPlayer picked. Later drops must match either open end, and the end being
+		// checked decides which end cekNilai uses.
 		if (GlobalVarMultiS.dropKe == 0) {
-			if (nilaiKartuDitanganAtas == 0 && nilaiKartuDitanganBawah == 0) {
+			if (GlobalVarMultiS.totPemain != 4 || nilaiKartuDitanganAtas == 0 && nilaiKartuDitanganBawah == 0) {
 				isKlik = true;
 				animTgn ();
 				ShowKartuDiAwal ();
