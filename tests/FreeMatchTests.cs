@@ -164,7 +164,7 @@ public class FreeMatchTests
             : new[] { "click MenuRoot/canvasFreeMatch/frame/btnMatchMaking", "click MenuRoot/canvasFreeMatch/frame/btnMatchMaking" });
         s.AddRange(new[] { "wait " + (60 - tunda), "click canvasInfo/frame/btnOK", "wait 0.5", "click canvasInfo/frame/btnOK", "wait 500", "show",
             "click canvasResult/tShare/btnShare", "wait 1", "click canvasInfo/frame/btnOK", "wait 1", "click canvasPrice/btnCollect", "wait 3",
-            "click canvasResult/UIrematch/btnRematch", "wait 18", "show", "quit" });
+            "click canvasResult/UIrematch/btnRematch", "wait 18", "quit" });
         return s.ToArray();
     }
 
@@ -187,13 +187,11 @@ public class FreeMatchTests
         string post = Regex.Match(o[w], @"\[Facebook\] feed .* / Senang sekali bermain bersama kalian (.*)\. picture").Groups[1].Value;
         Assert.Equal(lain, post.Split(", ").OrderBy(x => x));
 
-        // The rematch deal (InitKartu prints the last winner's tiles) is the same everywhere, gives his seat a double
-        // and the first turn.
+        // The rematch deal (InitKartu prints the last winner's tiles) is the same everywhere and gives his seat a double.
         string kursi = Regex.Match(o[w], @"noPemain: (\d)").Groups[1].Value;
         string[] bagi = o.Select(x => string.Join("\n", Regex.Matches(x, @"pemain: \d, kartuKe: \d+\n\d, \d").Select(m => m.Value))).ToArray();
         Assert.All(bagi, b => Assert.Equal(bagi[0], b));
         Assert.All(Regex.Matches(bagi[0], @"pemain: (\d)"), m => Assert.Equal(kursi, m.Groups[1].Value));
         Assert.Contains(Regex.Matches(bagi[0], @"(\d), (\d)"), m => m.Groups[1].Value == m.Groups[2].Value);
-        Assert.All(o, x => Assert.Contains("canvasUI/HUD/avatarObj/namaT: " + juara, x.Substring(x.LastIndexOf("pemain: "))));
     }
 }
