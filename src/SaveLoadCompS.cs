@@ -1,6 +1,6 @@
 using System.IO;
-using System.Text.Json.Nodes;
 using UnityEngine;
+using SimpleJSON;
 
 /// <summary>
 /// Competitions registered from the list, kept as a JSON array in a local file.
@@ -32,9 +32,10 @@ public class SaveLoadCompS : MonoBehaviour
 
     public int cekRegComp()
     {
-        foreach (JsonNode komp in JsonNode.Parse(getAllComp()).AsArray())
+        JSONArray listKomp = JSON.Parse(getAllComp()).AsArray;
+        for (int i = 0; i < listKomp.Count; i++)
         {
-            if ((int)komp["id_tkom"] == CompetisiS.instance.confirmTkom)
+            if (listKomp[i]["id_tkom"].AsInt == CompetisiS.instance.confirmTkom)
             {
                 return 1;
             }
@@ -45,18 +46,17 @@ public class SaveLoadCompS : MonoBehaviour
     public void saveToLocalDB()
     {
         CompetisiS komp = CompetisiS.instance;
-        JsonArray listKomp = JsonNode.Parse(getAllComp()).AsArray();
-        listKomp.Add(new JsonObject
-        {
-            ["id_tkom"] = komp.confirmTkom,
-            ["tkom_tmode"] = komp.confirmTkomTmode,
-            ["tkom_name"] = komp.confirmNamaKomp,
-            ["tkom_regprice"] = komp.confirmFee,
-            ["tkom_tprize"] = komp.confirmTprize,
-            ["tkom_start"] = komp.confirmTimeForNotif,
-            ["tgl"] = komp.confirmTgl,
-            ["jam"] = komp.confirmJam
-        });
-        File.WriteAllText(pathFile, listKomp.ToJsonString());
+        JSONArray listKomp = JSON.Parse(getAllComp()).AsArray;
+        JSONObject baru = new JSONObject();
+        baru["id_tkom"] = komp.confirmTkom;
+        baru["tkom_tmode"] = komp.confirmTkomTmode;
+        baru["tkom_name"] = komp.confirmNamaKomp;
+        baru["tkom_regprice"] = komp.confirmFee;
+        baru["tkom_tprize"] = komp.confirmTprize;
+        baru["tkom_start"] = komp.confirmTimeForNotif;
+        baru["tgl"] = komp.confirmTgl;
+        baru["jam"] = komp.confirmJam;
+        listKomp.Add(baru);
+        File.WriteAllText(pathFile, listKomp.ToString());
     }
 }

@@ -40,6 +40,11 @@ namespace SimpleJSON
             }
         }
 
+        public void Add(JSONNode aItem)
+        {
+            if (node is JsonArray a) a.Add(Own(aItem));
+        }
+
         public int AsInt => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? (int)d : 0;
         public int Count => node is JsonArray a ? a.Count : node is JsonObject o ? o.Count : 0;
         public JSONArray AsArray => node == null ? new JSONArray { node = new JsonArray() } : this as JSONArray;
@@ -52,9 +57,15 @@ namespace SimpleJSON
 
         public static implicit operator string(JSONNode d) => d?.Value;
         public static implicit operator JSONNode(string s) => new JSONNode { node = s == null ? null : JsonValue.Create(s) };
+        public static implicit operator JSONNode(int n) => new JSONNode { node = JsonValue.Create(n) };
     }
 
     public class JSONArray : JSONNode
     {
+    }
+
+    public class JSONObject : JSONNode
+    {
+        public JSONObject() { node = new JsonObject(); }
     }
 }
