@@ -89,18 +89,19 @@ public class CompetitionPlayTests
     static string[] Skrip(string nama) => new[] { "wait 2.1", "click pilihAvatar2", "type inputNama " + nama, "click confirmAvatar",
         "click btnFacebook", "wait 10", "click MenuRoot/canvasBonusCoin/btnCollect", "wait 5", Kompetisi, Tut + "title/btnStart", Tut + "areaBtn",
         Tut + "areaBtn", Tut + "areaBtn", Tut + "End/btnClose", Kompetisi, "wait 5", "click Tjoin", "wait 700", "show",
-        "click canvasPrice/btnCollect", "wait 3", "click canvasResult/resTback2", "wait 3", "show", "quit" };
+        "click canvasPrice/btnCollect", "wait 10", "click canvasResult/resTback2", "wait 3", "show", "quit" };
 
     [Fact]
     public void FourPhonesJoinFromTheMenuPlayOneTableAndItsWinnerWinsTheFinalAndThePrize()
     {
         // The list offers MASUK! from 50 s before the start, and the server starts a competition at the
         // next whole minute at least 20 s away: the phones reach the list a few seconds after they start.
+        // At speed 4 the game's fixed waits for the other phones and the server leave them seconds of real time.
         while (DateTime.Now.Second < 10 || DateTime.Now.Second > 28)
             Thread.Sleep(200);
         string[] nama = { "ani", "budi", "citra", "dewi" };
-        Process[] p = nama.Select(n => Phones.Start("cj_" + n, Phones.NewData(), 10, Skrip(n))).ToArray();
-        string[] hasil = p.Select(x => Phones.Output(x, 200)).ToArray();
+        Process[] p = nama.Select(n => Phones.Start("cj_" + n, Phones.NewData(), 4, Skrip(n))).ToArray();
+        string[] hasil = p.Select(x => Phones.Output(x, 400)).ToArray();
 
         Assert.All(hasil, h => Assert.Contains("[AppsFlyer] af_register_competition", h));
         int juara = Array.FindIndex(hasil, h => h.Contains("canvasPrice/frame/nilaiT: 100"));

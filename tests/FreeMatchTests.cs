@@ -171,9 +171,10 @@ public class FreeMatchTests
     [Fact]
     public void FourPhonesPlayAFreeMatchToItsResultAndARematchOneJoiningFromTheInbox()
     {
+        // At speed 4 the game's fixed 5 s waits for the other phones' messages leave them over a second of real time.
         string[] n = { "Budi", "Sari", "Joko", "Wati" };
-        string[] o = Enumerable.Range(0, 4).Select(i => Phones.Start(n[i], Phones.NewData(), 10, Script(n[i], i < 3 ? 2 * i : 20, i == 3)))
-            .ToArray().Select(p => Phones.Output(p, 240)).ToArray();
+        string[] o = Enumerable.Range(0, 4).Select(i => Phones.Start(n[i], Phones.NewData(), 4, Script(n[i], i < 3 ? 2 * i : 20, i == 3)))
+            .ToArray().Select(p => Phones.Output(p, 400)).ToArray();
 
         string[] hasil = o.Select(x => Regex.Match(x, @"canvasResult/j1NamaT: .*\n.*\ncanvasResult/hasilT: .*").Value).ToArray();
         Assert.All(hasil, h => Assert.Equal(hasil[0], h));
