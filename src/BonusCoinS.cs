@@ -72,7 +72,7 @@ public class BonusCoinS : MonoBehaviour
     IEnumerator fungsiCekBonus()
     {
         Debug.Log("cek");
-        UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "server_info");
+        using UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "server_info");
         yield return www.Send();
 
         if (www.responseCode == 200)
@@ -123,13 +123,14 @@ public class BonusCoinS : MonoBehaviour
             formData.AddField("point_value", PlayerStatS.instance.PriceTkomp);
         }
 
-        UnityWebRequest www = UnityWebRequest.Post("http://" + PlayerStatS.instance.ipAddr + "add_coin", formData);
+        using UnityWebRequest www = UnityWebRequest.Post("http://" + PlayerStatS.instance.ipAddr + "add_coin", formData);
         yield return www.Send();
 
         if (www.responseCode == 200)
         {
             if (www.isError)
             {
+                isTap = false;
                 if (SceneManager.GetActiveScene().name == "MenuS")
                 {
                     MenuS.instance.animIn("ada kesalahan dalam post bonus");
@@ -197,6 +198,7 @@ public class BonusCoinS : MonoBehaviour
 
     private void notifErr(int mode = 0)
     {
+        isTap = false;
         if (SceneManager.GetActiveScene().name == "MenuS")
         {
             if (mode > 0)

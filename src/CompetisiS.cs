@@ -44,10 +44,11 @@ public class CompetisiS : MonoBehaviour {
     }
 
     IEnumerator fungiCekListComp() {
-        UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "user_competition/" + PlayerStatS.instance.idPemain);
+        using UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "user_competition/" + PlayerStatS.instance.idPemain);
         yield return www.Send();
         if (www.responseCode == 200) {
             if (www.isError) {
+                imgProgress(false);
                 MenuS.instance.animIn(www.error);
             } else {
                 imgProgress(false);
@@ -143,10 +144,11 @@ public class CompetisiS : MonoBehaviour {
     }
 
     IEnumerator getListComp(int tkom_tmode) {
-        UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "upcoming_competition?tkom_tmode=" + tkom_tmode);
+        using UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "upcoming_competition?tkom_tmode=" + tkom_tmode);
         yield return www.Send();
         if (www.responseCode == 200) {
             if (www.isError) {
+                imgProgress(false);
                 MenuS.instance.animIn(www.error);
             } else {
                 imgProgress(false);
@@ -185,10 +187,11 @@ public class CompetisiS : MonoBehaviour {
 
     IEnumerator fungiGetListCompJam(string tglComp, int _tkom_tmode) {
         Debug.Log(tglComp + ", " + _tkom_tmode);
-        UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "competition_in_date?date=" + tglComp + "&tkom_tmode=" + _tkom_tmode);
+        using UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "competition_in_date?date=" + tglComp + "&tkom_tmode=" + _tkom_tmode);
         yield return www.Send();
         if (www.responseCode == 200) {
             if (www.isError) {
+                imgProgress(false);
                 MenuS.instance.animIn(www.error);
             } else {
                 imgProgress(false);
@@ -291,9 +294,9 @@ public class CompetisiS : MonoBehaviour {
 
         if (timeRegNotif2 > 1) {
             timeRegNotif2 -= 1;
-            LocalNotification.SendNotification(confirmTkom, System.Convert.ToInt64(timeRegNotif2 * 60), "KOMPETISI " + confirmNamaKomp + " AKAN DIMULAI!", "Ayo Masuk Game Gaple Live!!, kompetisi akan dimulai 1 menit lagi..", new Color32(0xff, 68, 68, 255), true, true, true, "app_icon", LocalNotification.NotificationExecuteMode.Inexact);
+            LocalNotification.SendNotification(-confirmTkom, System.Convert.ToInt64(timeRegNotif2 * 60), "KOMPETISI " + confirmNamaKomp + " AKAN DIMULAI!", "Ayo Masuk Game Gaple Live!!, kompetisi akan dimulai 1 menit lagi..", new Color32(0xff, 68, 68, 255), true, true, true, "app_icon", LocalNotification.NotificationExecuteMode.Inexact);
         } else {
-            LocalNotification.SendNotification(confirmTkom, 1L, "KOMPETISI " + confirmNamaKomp + " AKAN DIMULAI!", "Ayo Masuk Game Gaple Live!!, kompetisi akan dimulai..", new Color32(0xff, 68, 68, 255), true, true, true, "app_icon", LocalNotification.NotificationExecuteMode.Inexact);
+            LocalNotification.SendNotification(-confirmTkom, 1L, "KOMPETISI " + confirmNamaKomp + " AKAN DIMULAI!", "Ayo Masuk Game Gaple Live!!, kompetisi akan dimulai..", new Color32(0xff, 68, 68, 255), true, true, true, "app_icon", LocalNotification.NotificationExecuteMode.Inexact);
         }
     }
 
@@ -338,6 +341,7 @@ public class CompetisiS : MonoBehaviour {
             yield return www.Send();
             if (www.responseCode == 200) {
                 if (www.isError) {
+                    imgProgress(false);
                     MenuS.instance.animIn("ada kesalahan dalam post koin");
                 } else {
                     AppFlyerS.instance.Track_Register_Competition();
@@ -359,6 +363,7 @@ public class CompetisiS : MonoBehaviour {
                     }
                 }
             } else {
+                imgProgress(false);
                 MenuS.instance.animIn("ErrCode: " + www.responseCode + "\nDevice anda tidak terkoneksi internet (koinReg)");
             }
         }

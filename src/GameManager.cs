@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour
     		form.AddField(www.text,hasil);
     		//Required headers
             Dictionary<string, string> headers = form.headers;
-            byte[] rawData = form.data;
+            byte[] rawData = System.Text.Encoding.UTF8.GetBytes(hasil);
             // Remove before Add, because Dictionary.Add throws on a key that already exists, and
             // WWWForm's headers already carry a Content-Type.
             headers.Remove("Content-Type");

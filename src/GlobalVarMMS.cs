@@ -56,8 +56,8 @@ public class GlobalVarMMS : MonoBehaviour {
     }
 
     /// <summary>
-    /// Deals the 28 tiles in fixed order to random players, each capped at seven. The loop ends
-    /// only when all 28 are dealt, so with fewer than four seated players the retries never finish.
+    /// Deals the 28 tiles in fixed order to random seats, each capped at seven. With fewer than four
+    /// seated players the empty seats' tiles stay out of play.
     /// </summary>
     public void AcakKartu()
     {
@@ -149,6 +149,7 @@ public class GlobalVarMMS : MonoBehaviour {
         isAutoDrop = false;
         isTouchKartu = false;
         ke = 0;
+        isAdaBalak = false;
 
         // This declares a local variable, so the static temp used by InitKartu is left as it is.
         List<List<int>> temp = new List<List<int>>(arrKartu);
@@ -216,10 +217,10 @@ public class GlobalVarMMS : MonoBehaviour {
                     turnPlayerKe = pemainKe; 
                 }
             }
-            else
+            else if(pemainKe < totPemain)
             {//yg dapetin kartu kecil ampe 3lbh yg dpt dia jalan pertama
-                // With fewer players, the lowest tile dealt decides the leader; the first call
-                // only seeds lowestCard.
+                // With fewer players, the lowest tile dealt to a seated player decides the leader;
+                // tiles dealt to empty seats stay out of play. The first call only seeds lowestCard.
                 if(ke == 0)
                 {
                     lowestCard = kartuKe;

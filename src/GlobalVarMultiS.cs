@@ -84,6 +84,7 @@ public class GlobalVarMultiS : MonoBehaviour {
 		playerCantDrop = 0;
 		isAutoDrop = false;
 		isTouchKartu = false;
+		instance.ke = 0;
 		for (int a = 0; a < 4; a++) {
 			arrPlayer [a] = new List<List<int>> ();
 			kartuPeKe [a] = 0;
@@ -120,8 +121,7 @@ public class GlobalVarMultiS : MonoBehaviour {
 			}
 		}
 		else {
-			// ke is an instance field never reset by initAwal, so only the first dealt tile of
-			// this object's lifetime seeds lowestCard.
+			// initAwal resets ke, so the first dealt tile of each round seeds lowestCard.
 			if (ke == 0) {
 				lowestCard = kartuKe;
 				ke++;

@@ -136,34 +136,34 @@ public class KartuDropS : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Clamps yaw every frame after the first drop of the round; the 1.5 degree margin pushes the
-	/// tile back inside so it does not sit exactly on a bound.
+	/// Clamps yaw, compared the short way round, every frame after the first drop of the round;
+	/// the 1.5 degree margin pushes the tile back inside so it does not sit exactly on a bound.
 	/// </summary>
 	void LateUpdate(){
 		if (PlayerStatS.instance.modeGame == 0) {
 			if (GlobalVarSingleS.dropKe > 0) {
-				if (transform.eulerAngles.y <= terkecil) {
+				if (Mathf.DeltaAngle (terkecil, transform.eulerAngles.y) <= 0) {
 					transform.eulerAngles = new Vector3 (transform.eulerAngles.x, terkecil + 1.5f, transform.eulerAngles.z);
 				}
-				if (transform.eulerAngles.y >= terbesar) {
+				if (Mathf.DeltaAngle (terbesar, transform.eulerAngles.y) >= 0) {
 					transform.eulerAngles = new Vector3 (transform.eulerAngles.x, terbesar - 1.5f, transform.eulerAngles.z);
 				}
 			}
 		}else if (PlayerStatS.instance.modeGame == 2) {
 			if (GlobalVarMultiS.dropKe > 0) {
-				if (transform.eulerAngles.y <= terkecil) {
+				if (Mathf.DeltaAngle (terkecil, transform.eulerAngles.y) <= 0) {
 					transform.eulerAngles = new Vector3 (transform.eulerAngles.x, terkecil + 1.5f, transform.eulerAngles.z);
 				}
-				if (transform.eulerAngles.y >= terbesar) {
+				if (Mathf.DeltaAngle (terbesar, transform.eulerAngles.y) >= 0) {
 					transform.eulerAngles = new Vector3 (transform.eulerAngles.x, terbesar - 1.5f, transform.eulerAngles.z);
 				}
 			}
 		}else if (PlayerStatS.instance.modeGame == 3) {
 			if (GlobalVarMMS.dropKe > 0) {
-				if (transform.eulerAngles.y <= terkecil) {
+				if (Mathf.DeltaAngle (terkecil, transform.eulerAngles.y) <= 0) {
 					transform.eulerAngles = new Vector3 (transform.eulerAngles.x, terkecil + 1.5f, transform.eulerAngles.z);
 				}
-				if (transform.eulerAngles.y >= terbesar) {
+				if (Mathf.DeltaAngle (terbesar, transform.eulerAngles.y) >= 0) {
 					transform.eulerAngles = new Vector3 (transform.eulerAngles.x, terbesar - 1.5f, transform.eulerAngles.z);
 				}
 			}

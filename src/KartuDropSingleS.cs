@@ -50,7 +50,7 @@ public class KartuDropSingleS : MonoBehaviour {
 			baseAngle = Mathf.Atan2(arahMouse.y, arahMouse.x) * Mathf.Rad2Deg;
 			// Subtracting the tile's current heading makes the drag turn relative to grab time, so
 			// the tile does not jump when the drag starts.
-			baseAngle -= Mathf.Atan2(transform.right.y, transform.right.x) * Mathf.Rad2Deg;
+			baseAngle -= transform.eulerAngles.y;
 			Debug.Log("pos: " + arahMouse + ", baseAngle: " + baseAngle);
 		}
 	}

@@ -169,7 +169,7 @@ public class MenuS : MonoBehaviour
     {
         // Fetches the server user id for this social id. The Update loop finishes entering the
         // lobby once idPemain becomes positive.
-        UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "check_fb/" + PlayerStatS.instance.FBidPemain);
+        using UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "check_fb/" + PlayerStatS.instance.FBidPemain);
         yield return www.Send();
 
         if (www.responseCode == 200)

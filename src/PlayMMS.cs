@@ -175,7 +175,7 @@ public class PlayMMS : MonoBehaviour {
 
             yield break;
         }
-        UnityWebRequest www = UnityWebRequest.
+        using UnityWebRequest www = UnityWebRequest.
         GetTexture("https://graph.facebook.com/" + GlobalVarMMS.FBIDPlayer[i] + "/picture?type=small&height=200&width=200");
         yield return www.Send();
 
@@ -321,7 +321,7 @@ public class PlayMMS : MonoBehaviour {
     }
     IEnumerator getProfPict(GameObject pemain, int ke) {
         Image pict = pemain.transform.GetChild(0).GetChild(0).GetComponent<Image>();
-        UnityWebRequest www = UnityWebRequest.
+        using UnityWebRequest www = UnityWebRequest.
         GetTexture("https://graph.facebook.com/" + GlobalVarMMS.FBIDPlayer[ke] + "/picture?type=small&height=200&width=200");
         yield return www.Send();
 
@@ -769,6 +769,7 @@ public class PlayMMS : MonoBehaviour {
                     GplusMultiS.Instance.LeftRoom();
 
                     animCanvasInfoIn("Anda sudah keluar dari permainan karena koneksi bermasalah", "DC");
+                    break;
                 }
 
             }
@@ -1002,7 +1003,8 @@ public class PlayMMS : MonoBehaviour {
                                     nilaiKartuArenaAtas +
                                     ", " + nilaiKartuArenaBawah + " = "
                                     + nilaiKartuDitanganAtas + ", " + nilaiKartuDitanganBawah + "\n");
-        // Opening move: a normal round requires the 0-0 tile, and a rematch accepts any double.
+        // Opening move: a normal round requires the 0-0 tile (a smaller table the lowest dealt tile
+        // that cekKartuInHandPlayer picked), and a rematch accepts any double.
         if (GlobalVarMMS.dropKe == 0) {
             if (PlayerStatS.instance.isRematch) {
                 if (nilaiKartuDitanganAtas == nilaiKartuDitanganBawah) {
@@ -1011,7 +1013,7 @@ public class PlayMMS : MonoBehaviour {
                     ShowKartuDiAwal();
                 }
             } else {
-                if (nilaiKartuDitanganAtas == 0 && nilaiKartuDitanganBawah == 0) {
+                if (GlobalVarMMS.totPemain != 4 || nilaiKartuDitanganAtas == 0 && nilaiKartuDitanganBawah == 0) {
                     isKlik = true;
                     animTgn();
                     ShowKartuDiAwal();
@@ -1115,8 +1117,8 @@ public class PlayMMS : MonoBehaviour {
             }
         } else {
             if (GlobalVarMMS.dropKe == 0) {
-                // In games that do not have 4 players, any tile is accepted for the opening move.
-                if ((nilaiKartuDitanganAtas == nilaiKartuDitanganAtas) && (nilaiKartuDitanganBawah == nilaiKartuDitanganBawah)) {
+                // In games that do not have 4 players, the tile equal to the two starting values opens.
+                if ((nilaiKartuArenaAtas == nilaiKartuDitanganAtas) && (nilaiKartuArenaBawah == nilaiKartuDitanganBawah)) {
                     isKlik = true;
                     animTgn();
                     ShowKartuDiAwal();
@@ -1210,7 +1212,7 @@ public class PlayMMS : MonoBehaviour {
         Vector3 midPos = ((posDrop1.transform.position - posDrop0.transform.position) / 2 + posDrop0.transform.position);
         Vector3 selisih = posDrop1.transform.position - posDrop0.transform.position;
         float mag = selisih.magnitude;
-        float dis = (mag / 2) / (Screen.height / Screen.width) / Mathf.Tan(0.5f * Mathf.Deg2Rad * Camera.main.fieldOfView);
+        float dis = (mag / 2) / ((float)Screen.height / Screen.width) / Mathf.Tan(0.5f * Mathf.Deg2Rad * Camera.main.fieldOfView);
 
 
         charaCam.transform.DOMove(new Vector3(midPos.x, dis + 1.9f, midPos.z), 1.35f);

@@ -234,7 +234,7 @@ public class PlayMultiS : MonoBehaviour
 	{
 		Image pict = pemain.transform.GetChild (0).GetChild (0).GetComponent<Image> ();
 		string URL = "https://graph.facebook.com/" + GlobalVarMultiS.FBIDPlayer [ke] + "/picture?type=small&height=200&width=200";
-		UnityWebRequest www = UnityWebRequest.GetTexture (URL);
+		using UnityWebRequest www = UnityWebRequest.GetTexture (URL);
 		yield return www.Send ();
 		// Only a 200 response is used. Any other code is reported as a lost connection.
 		if (www.responseCode == 200)
@@ -598,7 +598,7 @@ public class PlayMultiS : MonoBehaviour
 				PlayerStatS.instance.isCountDownRegOut = true;
 				StartCoroutine (fAPIs.instance.fungsiPostReady ());
 			}
-			countDownT.text = "Menunggu\n" + string.Format ("{0:0}:{1:00}", (PlayerStatS.instance.TimeReg + 30.0f) / 60.0f, (PlayerStatS.instance.TimeReg + 30.0f) % 60.0f);
+			countDownT.text = "Menunggu\n" + string.Format ("{0:0}:{1:00}", Mathf.Floor ((PlayerStatS.instance.TimeReg + 30.0f) / 60.0f), (PlayerStatS.instance.TimeReg + 30.0f) % 60.0f);
 		}
 		if (PlayerStatS.instance.IDtmode == 2) {
 			if (PlayerStatS.instance.isCountDownRegOut && !PlayerStatS.instance.isCountDownOut2) {
@@ -697,6 +697,7 @@ public class PlayMultiS : MonoBehaviour
 					isNotifRobotShow = true;
 					GplusMultiS.Instance.LeftRoom ();
 					animCanvasInfoIn("Anda sudah keluar dari permainan karena koneksi bermasalah", "DC");
+					break;
 				}
 			}
 		}
@@ -961,8 +962,8 @@ public class PlayMultiS : MonoBehaviour
         nilaiKartuDitanganAtas = GlobalVarMultiS.arrPlayer [GlobalVarMultiS.turnPlayerKe] [kartuClickKe] [0];
 		nilaiKartuDitanganBawah = GlobalVarMultiS.arrPlayer [GlobalVarMultiS.turnPlayerKe] [kartuClickKe] [1];
 		Debug.Log (nilaiKartuArenaAtas + ", " + nilaiKartuArenaBawah + " = " + nilaiKartuDitanganAtas + ", " + nilaiKartuDitanganBawah);
-		// Four-player tables open with the 0|0 tile. The other branch compares each value with
-		// itself, so any tile can open.
+		// Four-player tables open with the 0|0 tile, smaller ones with the tile equal to the two
+		// starting values.
 		if (GlobalVarMultiS.totPemain == 4) {
 			if (GlobalVarMultiS.dropKe == 0) {
 				if (nilaiKartuDitanganAtas == 0 && nilaiKartuDitanganBawah == 0) {
@@ -986,7 +987,7 @@ public class PlayMultiS : MonoBehaviour
 			}
 		} else {
 			if (GlobalVarMultiS.dropKe == 0) {
-				if (nilaiKartuDitanganAtas == nilaiKartuDitanganAtas && nilaiKartuDitanganBawah == nilaiKartuDitanganBawah) {
+				if (nilaiKartuArenaAtas == nilaiKartuDitanganAtas && nilaiKartuArenaBawah == nilaiKartuDitanganBawah) {
 					isKlik = true;
 					animTgn ();
 					ShowKartuDiAwal ();
@@ -1073,7 +1074,7 @@ public class PlayMultiS : MonoBehaviour
 
 		// Converts degrees to radians and takes the tangent of half the vertical field of view.
 		float tanx = Mathf.Tan (0.017453292f * Camera.main.fieldOfView / 2);
-		float trotY = Screen.height / Screen.width;
+		float trotY = (float)Screen.height / Screen.width;
 		// Camera height needed for half the distance between the two open ends to fit the view.
 		// For example, ends 2 apart with tanx 0.5 and trotY 1 give 2 units, and the camera sits at
 		// 3.9.

@@ -597,7 +597,7 @@ public class PlaySingleS : MonoBehaviour {
 		Vector3 posTengah = ((posDrop1.transform.position-posDrop0.transform.position)/2+posDrop0.transform.position);
 		Vector3 localPos = posDrop1.transform.position-posDrop0.transform.position;
 		float jarak = localPos.magnitude;
-		float reqDistance = ((jarak / 2) / (Screen.height/Screen.width))/Mathf.Tan(Camera.main.fieldOfView/2 * Mathf.Deg2Rad);
+		float reqDistance = ((jarak / 2) / ((float)Screen.height/Screen.width))/Mathf.Tan(Camera.main.fieldOfView/2 * Mathf.Deg2Rad);
 		charaCam.transform.DOMove (new Vector3 (posTengah.x , reqDistance + 1.9f, posTengah.z),1.35f);
 		charaCam.transform.DORotate(new Vector3 (90, 0, 0), 1.35f);
 		buttonRot.SetActive(false);

@@ -66,9 +66,9 @@ public class PlayerS : NetworkBehaviour
             return;
         }
 
-        // This condition asks for both !isKlik and isKlik, so it can never be true and the avatar
-        // is never turned here.
-        if (camRotS != null && camRotS.enabled && !isKlik && !GameManager.instance.isGameKelar && camZoomS != null && camZoomS.enabled && isKlik && !GameManager.instance.isGameKelar && avatarPrefabOwn != null && cam != null)
+        // The avatar follows the camera heading while the camera turns (no tile picked) or zooms
+        // (a tile picked).
+        if ((camRotS != null && camRotS.enabled && !isKlik && !GameManager.instance.isGameKelar || camZoomS != null && camZoomS.enabled && isKlik && !GameManager.instance.isGameKelar) && avatarPrefabOwn != null && cam != null)
         {
             avatarPrefabOwn.transform.eulerAngles = new Vector3(0, cam.transform.eulerAngles.y, 0);
         }

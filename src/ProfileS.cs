@@ -43,7 +43,6 @@ public class ProfileS : MonoBehaviour
             MenuS.instance.ProfileBackToMenus();
         else
         {
-            PlayerStatS.instance.Avatar = tempAvatar;
             StartCoroutine(updateAvatar());
         }
     }
@@ -53,9 +52,9 @@ public class ProfileS : MonoBehaviour
         WWWForm formData = new WWWForm();
 
         formData.AddField("user_id", PlayerStatS.instance.idPemain.ToString());
-        formData.AddField("avatar", PlayerStatS.instance.Avatar.ToString());
+        formData.AddField("avatar", tempAvatar.ToString());
 
-        UnityWebRequest www = UnityWebRequest.Post("http://" + PlayerStatS.instance.ipAddr + "avatar_update", formData);
+        using UnityWebRequest www = UnityWebRequest.Post("http://" + PlayerStatS.instance.ipAddr + "avatar_update", formData);
         yield return www.Send();
 
         if (www.responseCode == 200)
@@ -66,6 +65,7 @@ public class ProfileS : MonoBehaviour
             }
             else
             {
+                PlayerStatS.instance.Avatar = tempAvatar;
                 AppFlyerS.instance.Track_Change_Avatar();
                 MenuS.instance.ProfileBackToMenus();
             }

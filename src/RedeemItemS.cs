@@ -24,7 +24,7 @@ public class RedeemItemS : MonoBehaviour
     {
         var pict = transform.GetChild(0).GetComponent<Image>();
 
-        UnityWebRequest www = UnityWebRequest.GetTexture(ulrImg);
+        using UnityWebRequest www = UnityWebRequest.GetTexture(ulrImg);
         yield return www.Send();
         if (www.responseCode == 200)
         {

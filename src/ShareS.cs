@@ -48,8 +48,8 @@ public class ShareS : MonoBehaviour {
 		strText = strText.Substring (0, strText.Length - 2);
 		Debug.Log (strText);
 		System.Uri uri = new System.Uri("http://studio.example/gaplek/");
-		// uploadedUrl is empty until an upload succeeds, and new Uri on an empty string throws.
-		FB.ShareLink(uri, "Gaple Live", "Senang sekali bermain bersama kalian " + strText + ".", new System.Uri(uploadedUrl), shareCallback);
+		// uploadedUrl is empty until an upload succeeds; the link is then shared without a picture.
+		FB.ShareLink(uri, "Gaple Live", "Senang sekali bermain bersama kalian " + strText + ".", string.IsNullOrEmpty(uploadedUrl) ? null : new System.Uri(uploadedUrl), shareCallback);
     }
 
 	void shareCallback (IShareResult result) {
@@ -65,15 +65,16 @@ public class ShareS : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Must run after rendering has finished for ReadPixels to capture the frame. GetRawTextureData
-	/// returns raw pixels with mipmaps, not an encoded image file.
+	/// Must run after rendering has finished for ReadPixels to capture the frame. The capture is
+	/// uploaded as a PNG file.
 	/// </summary>
 	public void shareImgur(){
         Texture2D images = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, true);
 		images.ReadPixels (new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		//ini untuk mebuat texture dengan perintah diatas
 		images.Apply ();
-		StartCoroutine (UploadToImgur(images.GetRawTextureData()));
+		StartCoroutine (UploadToImgur(images.EncodeToPNG()));
+		Destroy (images);
 	}
 
 	IEnumerator UploadToImgur(byte[] rawImage){
@@ -87,18 +88,19 @@ public class ShareS : MonoBehaviour {
 			yield return www.Send ();
 			if (www.isError) {
 				Debug.Log (www.error);
+				uploadedUrl = string.Empty;
 			} else {
 				Debug.Log ("Upload complete!");
 				Debug.Log ("Data: "+www.downloadHandler.text);
 
-				// Expects XML with root "data" holding a "link" element; any other shape throws a
-				// NullReferenceException.
+				// Expects XML with root "data" holding a "link" element; any other shape leaves no
+				// link.
 				XDocument xml = XDocument.Parse (www.downloadHandler.text);
-				uploadedUrl = xml.Element ("data").Element ("link").Value;
+				uploadedUrl = (string)xml.Element ("data")?.Element ("link") ?? string.Empty;
 			}
 		}
 		Debug.Log (uploadedUrl);
-		// Runs even after a failed upload, and then uses whatever uploadedUrl held before.
+		// Runs even after a failed upload, and then shares the link without a picture.
 		ShareLink();
 	}
 
@@ -135,6 +137,7 @@ public class ShareS : MonoBehaviour {
 		screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		screenTexture.Apply();
 		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 
 		// The name has a timestamp down to the second, so two shares within the same second write
 		// to the same file.
@@ -155,7 +158,7 @@ public class ShareS : MonoBehaviour {
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "" + pesan);
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "SUBJECT");
 			// This overrides the earlier "text/plain"; only the last setType counts.
-			intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+			intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
 			//run intent
 			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

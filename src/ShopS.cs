@@ -191,7 +191,7 @@ public class ShopS : MonoBehaviour
     IEnumerator fungsiCekIAP(int hargaKe, int tipe, int jumlah, string trxID, string pyload)
     {
         Debug.Log("cek");
-        UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "server_info");
+        using UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "server_info");
         yield return www.Send();
         if (www.responseCode == 200)
         {
@@ -233,7 +233,7 @@ public class ShopS : MonoBehaviour
         formData.AddField("point_value", 0.ToString());
 
 
-        UnityWebRequest www = UnityWebRequest.Post("http://" + PlayerStatS.instance.ipAddr + "add_coin", formData);
+        using UnityWebRequest www = UnityWebRequest.Post("http://" + PlayerStatS.instance.ipAddr + "add_coin", formData);
 
         yield return www.Send();
 
@@ -272,12 +272,13 @@ public class ShopS : MonoBehaviour
 
     IEnumerator getRedeemItem()
     {
-        UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "redeem_list");
+        using UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "redeem_list");
         yield return www.Send();
         if (www.responseCode == 200)
         {
             if (www.isError)
             {
+                loadingIc.SetActive(false);
                 MenuS.instance.animIn("ada kesalahan dalam get redeem");
             }
             else
@@ -285,6 +286,7 @@ public class ShopS : MonoBehaviour
                 var N = JSON.Parse(www.downloadHandler.text);
 
                 Debug.Log("dapat"+N.Count);
+                fungsiClearList(1);
                 for (int i = 0; i < N.Count; i++)
                 {
 
@@ -298,6 +300,7 @@ public class ShopS : MonoBehaviour
         }
         else
         {
+            loadingIc.SetActive(false);
             MenuS.instance.animIn("Device anda tidak terkoneksi internet");
             yield break;
 
@@ -336,7 +339,7 @@ public class ShopS : MonoBehaviour
         formData.AddField("last_point", PlayerStatS.instance.Poin.ToString());
         formData.AddField("red_msg", "Saya "+ namaStr.text + ", no HP: "+ hpStr.text +", email: "+ emailStr.text +" ingin redeem "+ nameRedeem +", mohon utk sgr di proses. tks.");
         
-        UnityWebRequest www = UnityWebRequest.Post("http://" + PlayerStatS.instance.ipAddr + "redeem_request", formData);
+        using UnityWebRequest www = UnityWebRequest.Post("http://" + PlayerStatS.instance.ipAddr + "redeem_request", formData);
         
         yield return www.Send();
 

@@ -31,7 +31,7 @@ public class avatarIcon : MonoBehaviour {
 	}
 
 	public IEnumerator getProfPictAllPlayer(int ke,string IDfb){
-		UnityWebRequest www = UnityWebRequest.GetTexture ("https://graph.facebook.com/" + IDfb + "/picture?type=small&height=120&width=120");
+		using UnityWebRequest www = UnityWebRequest.GetTexture ("https://graph.facebook.com/" + IDfb + "/picture?type=small&height=120&width=120");
 		yield return www.Send ();
 		// Any status other than 200 is shown as a no-connection message with the code; only modes
 		// 2 and 3 report errors.

@@ -33,7 +33,7 @@ public class avatarIcon1 : MonoBehaviour {
 	}
 
 	IEnumerator getProfPictAllPlayer(int ke){
-		UnityWebRequest www = UnityWebRequest.GetTexture ("https://graph.facebook.com/" + IDfb [ke] + "/picture?type=small&height=120&width=120");
+		using UnityWebRequest www = UnityWebRequest.GetTexture ("https://graph.facebook.com/" + IDfb [ke] + "/picture?type=small&height=120&width=120");
 		yield return www.Send ();
 		// Non-200 responses are dropped without a log.
 		if (www.responseCode == 200) {

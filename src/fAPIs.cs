@@ -24,7 +24,7 @@ public class fAPIs : MonoBehaviour {
         formData.AddField("user_id", PlayerStatS.instance.idPemain.ToString());
         formData.AddField("device_id", PlayerStatS.instance.deviceIDPemain);
         string hostS = "http://" + PlayerStatS.instance.ipAddr + "register_competition";
-        UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
+        using UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
         yield return www.Send();
 
         if (www.responseCode == 200)
@@ -81,7 +81,7 @@ public class fAPIs : MonoBehaviour {
         formData.AddField("coin_value", jumlah.ToString());
         formData.AddField("point_value", "0");
         string hostS = "http://" + PlayerStatS.instance.ipAddr + "add_coin";
-        UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
+        using UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
         yield return www.Send();
 
         if (www.responseCode == 200)
@@ -120,7 +120,7 @@ public class fAPIs : MonoBehaviour {
         formData.AddField("id_tmode", PlayerStatS.instance.IDtmode.ToString());
         formData.AddField("user_id", PlayerStatS.instance.idPemain.ToString());
         string hostS = "http://" + PlayerStatS.instance.ipAddr + "ready_to_play";
-        UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
+        using UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
         yield return www.Send();
 
         if (www.responseCode == 200)
@@ -171,7 +171,7 @@ public class fAPIs : MonoBehaviour {
         while (!isKelar)
         {
             string hostS = "http://" + PlayerStatS.instance.ipAddr + "group_play_info/" + PlayerStatS.instance.IDGroup;
-            UnityWebRequest www = UnityWebRequest.Get(hostS);
+            using UnityWebRequest www = UnityWebRequest.Get(hostS);
             yield return www.Send();
 
             if (www.responseCode == 200)
@@ -273,6 +273,7 @@ public class fAPIs : MonoBehaviour {
                             if (dataUser[i]["id_tmode"].AsInt == 1 && dataUser[i]["grade"].AsInt == 1)
                             {
                                 StartCoroutine(getProfPictAllPlayer(slotWinnerKe, dataUser[i]["fb_id"], 2));
+                                slotWinnerKe++;
                             }
                         }
 
@@ -476,7 +477,7 @@ public class fAPIs : MonoBehaviour {
         else
         {
             string hostS = "https://graph.facebook.com/" + fbID + "/picture?type=small&height=100&width=100";
-            UnityWebRequest www = UnityWebRequest.GetTexture(hostS);
+            using UnityWebRequest www = UnityWebRequest.GetTexture(hostS);
             yield return www.Send();
 
             if (www.responseCode == 200)
@@ -504,7 +505,7 @@ public class fAPIs : MonoBehaviour {
         formData.AddField("id_tkom", PlayerStatS.instance.IDtkom.ToString());
         formData.AddField("group_play", PlayerStatS.instance.IDGroup.ToString());
         string hostS = "http://" + PlayerStatS.instance.ipAddr + "force_create_table_final";
-        UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
+        using UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
         yield return www.Send();
 
         if (www.responseCode == 200)
@@ -554,7 +555,7 @@ public class fAPIs : MonoBehaviour {
             LogS.instance.displayLog("gradePemain: " + gradeHasil.ToString());
         }
         string hostS = "http://" + PlayerStatS.instance.ipAddr + "push_score";
-        UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
+        using UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
         yield return www.Send();
 
         if (www.responseCode == 200)
@@ -586,7 +587,7 @@ public class fAPIs : MonoBehaviour {
         formData.AddField("meja_id", PlayerStatS.instance.IDtable.ToString());
         formData.AddField("sts", "3");//coba sts 3 langsung menang
         string hostS = "http://" + PlayerStatS.instance.ipAddr + "update_meja";
-        UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
+        using UnityWebRequest www = UnityWebRequest.Post(hostS, formData);
         yield return www.Send();
 
         if (www.responseCode == 200)

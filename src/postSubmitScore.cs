@@ -41,7 +41,7 @@ public class postSubmitScore : MonoBehaviour
             yield break;
         }
 
-        UnityWebRequest www = UnityWebRequest.GetTexture("https://graph.facebook.com/100000000000000/picture?" + "type=small&" + "height=100&" + "width=100");
+        using UnityWebRequest www = UnityWebRequest.GetTexture("https://graph.facebook.com/100000000000000/picture?" + "type=small&" + "height=100&" + "width=100");
         yield return www.Send();
 
         if (www.responseCode == 200) {
@@ -102,7 +102,7 @@ public class postSubmitScore : MonoBehaviour
             formData.AddField("is_robot", "0");
         }
 
-        UnityWebRequest www = UnityWebRequest.Post("http://" + PlayerStatS.instance.ipAddr + "push_score", formData);
+        using UnityWebRequest www = UnityWebRequest.Post("http://" + PlayerStatS.instance.ipAddr + "push_score", formData);
         yield return www.Send();
         if (www.responseCode == 200) {
             if (www.isError) {
@@ -126,7 +126,7 @@ public class postSubmitScore : MonoBehaviour
     }
 
     IEnumerator fungsiShowChartKomp() {
-        UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "group_play_info/" + PlayerStatS.instance.IDGroup);
+        using UnityWebRequest www = UnityWebRequest.Get("http://" + PlayerStatS.instance.ipAddr + "group_play_info/" + PlayerStatS.instance.IDGroup);
         yield return www.Send();
         Debug.Log(www.downloadHandler.text);
         if (www.responseCode == 200) {
@@ -158,6 +158,7 @@ public class postSubmitScore : MonoBehaviour
                 for (int i = 0; i < dataGrup.Count; i++) {
                     if (dataGrup[i]["id_tmode"].AsInt == 1 && dataGrup[i]["grade"].AsInt == 1 && dataGrup[i]["user_id"].AsInt > 0) {
                         StartCoroutine(getProfPictAllPlayer(lastRow8, dataGrup[i]["fb_id"], 2));
+                        lastRow8++;
 
                     }
                 }
@@ -184,7 +185,7 @@ public class postSubmitScore : MonoBehaviour
 
     IEnumerator getProfPictAllPlayer(int i, string fbID, int chartKe) {
         var pict = canvasResult.transform.GetChild(0).GetChild(0).GetChild(chartKe).GetChild(i).GetComponent<Image>();
-        UnityWebRequest www = UnityWebRequest.GetTexture("https://graph.facebook.com/" + fbID + "/picture?" + "type=small&" + "height=200&" + "width=200");
+        using UnityWebRequest www = UnityWebRequest.GetTexture("https://graph.facebook.com/" + fbID + "/picture?" + "type=small&" + "height=200&" + "width=200");
         yield return www.Send();
 
         if (www.responseCode == 200) {

@@ -109,7 +109,8 @@ public class CompetitionListTests
         Assert.Equal(start[0], Teks(C + "/canvasNotifReg/frame/tglT"));
         Assert.Equal(start[1], Teks(C + "/canvasNotifReg/frame/jamT"));
         string nama = comp.GetProperty("tkom_name").GetString();
-        Assert.Equal(2, Regex.Matches(log, @"\[LocalNotification\] #" + id + @" in \d+s: KOMPETISI " + nama + " AKAN DIMULAI!").Count);
+        Assert.Single(Regex.Matches(log, @"\[LocalNotification\] #" + id + @" in \d+s: KOMPETISI " + nama + " AKAN DIMULAI!"));
+        Assert.Single(Regex.Matches(log, @"\[LocalNotification\] #-" + id + @" in \d+s: KOMPETISI " + nama + " AKAN DIMULAI!"));
         Assert.Contains("\"id_tkom\":" + id + ",", SaveLoadCompS.instance.getAllComp());
 
         Phones.Run("click " + C + "/canvasNotifReg/frame/btnOK", "click " + Row0 + "btnDaftar", Yes);
@@ -186,6 +187,6 @@ public class CompetitionListTests
         string log = Phones.Run("click " + row + "btnDaftar", Yes);
         Assert.Equal(0, PlayerStatS.instance.Coin);
         Assert.Matches(@"\[LocalNotification\] #960 in 300s: KOMPETISI Jauh AKAN DIMULAI! - .*dimulai 5 menit lagi", log);
-        Assert.Matches(@"\[LocalNotification\] #960 in 540s: KOMPETISI Jauh AKAN DIMULAI! - .*dimulai 1 menit lagi", log);
+        Assert.Matches(@"\[LocalNotification\] #-960 in 540s: KOMPETISI Jauh AKAN DIMULAI! - .*dimulai 1 menit lagi", log);
     }
 }

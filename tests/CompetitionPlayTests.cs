@@ -169,10 +169,22 @@ public class CompetitionPlayTests
     {
         Meja(false, new[] { 2, 9, 15, 20, 24, 26, 28 }, new[] { 3, 8, 10, 16, 21, 22, 27 });
         Assert.Equal(0, GlobalVarMultiS.turnPlayerKe);
+        Phones.Run("tap Kartu1");
+        Assert.False(PlayMultiS.instance.kartuAwal.activeSelf);
         Phones.Run("wait 11");
         Assert.Equal(1, GlobalVarMultiS.dropKe);
         Assert.False(GlobalVarMultiS.arrKPlayer[0, 0]);
         Assert.Equal(1, GlobalVarMultiS.turnPlayerKe);
+
+        PlayMultiS p = PlayMultiS.instance;
+        Phones.Run("wait 2", "tap Meja", "wait 1.5");
+        Assert.Equal(Phones.TinggiMeja(p.posDrop0, p.posDrop1, p.charaCam), p.charaCam.transform.position.y, 3);
+
+        // The next deal on the same table is led by its own lowest tile.
+        GlobalVarMultiS.initAwal();
+        GlobalVarMultiS.instance.InitKartu(1, 0, 5);
+        GlobalVarMultiS.instance.InitKartu(0, 0, 9);
+        Assert.Equal((5, 1), (GlobalVarMultiS.lowestCard, GlobalVarMultiS.turnPlayerKe));
     }
 
     [Fact]

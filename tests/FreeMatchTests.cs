@@ -110,6 +110,23 @@ public class FreeMatchTests
         Assert.Equal(juara, GlobalVarMMS.turnPlayerKe);
         Assert.Contains(GlobalVarMMS.arrPlayer[juara], t => t[0] == t[1]);
         Assert.Contains("canvasUI/HUD/avatarObj/namaT: " + GlobalVarMMS.usernamePlayer[juara] + "\n", layar);
+
+        meja = PlayMMS.instance;
+        Phones.Run("wait 2");
+        meja.posDrop1.transform.position += new Vector3(0.5f, 0, 0);
+        meja.animCharaCamIn();
+        Phones.Run("wait 1.5");
+        Assert.Equal(Phones.TinggiMeja(meja.posDrop0, meja.posDrop1, meja.charaCam), meja.charaCam.transform.position.y, 3);
+
+        // Dealt for three, the empty seat's tiles stay out of play and a seated player leads.
+        PlayerStatS.instance.isRematch = false;
+        GlobalVarMMS.totPemain = 3;
+        for (int r = 0; r < 20; r++)
+        {
+            GlobalVarMMS.initAwal();
+            GlobalVarMMS.instance.AcakKartu();
+            Assert.InRange(GlobalVarMMS.turnPlayerKe, 0, 2);
+        }
     }
 
     [Fact]

@@ -81,6 +81,12 @@ static class Phones
             facebook ? "click btnFacebook" : "click btnGuest", "wait 1");
     }
 
+    // The table view's camera height: half the gap between the two open ends fills the view at the
+    // portrait screen's aspect, 1.9 above the table.
+    public static float TinggiMeja(GameObject posDrop0, GameObject posDrop1, GameObject cam) =>
+        (posDrop1.transform.position - posDrop0.transform.position).magnitude / 2 / (1280f / 720)
+        / Mathf.Tan(cam.GetComponent<Camera>().fieldOfView / 2 * Mathf.Deg2Rad) + 1.9f;
+
     // Starts a player process with a script; the test reads its output when it ends.
     public static Process Start(string fb, string data, float speed, params string[] script)
     {

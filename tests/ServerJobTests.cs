@@ -170,6 +170,10 @@ public class ServerJobTests
         Assert.Equal("Device anda tidak terkoneksi internet", Error);
         Assert.Equal(0, PlayerStatS.instance.Coin);
         Assert.True(PlayerStatS.instance.isFreeCoinActive);
+        Phones.Run(Ok, "wait 1");
+        Assert.False(Aktif("MenuRoot/canvasError"));
+        Phones.Run("click " + Bonus, "wait 2");
+        Assert.True(Aktif("MenuRoot/canvasError"));
 
         Phones.Run(Ok);
         Phones.Run("click MenuRoot/canvasMenu/btnShop");

@@ -40,12 +40,15 @@ public class ShareTests
     [Fact]
     public void ShareImgurUploadsTheScreenAndSharesItsLinkWithTheOtherThree()
     {
-        Menang().shareImgur();
+        ShareS share = Menang();
+        share.ShareLink();
+        Assert.Matches(@"Sari, Wati, Joko\. photo \r?\n", Phones.Log);
+        share.shareImgur();
         Phones.Run("wait 0.5");
         Match m = Regex.Match(Phones.Log, "\\[Facebook\\] feed link http://studio.example/gaplek/ \"Gaple Live\" "
             + @"Senang sekali bermain bersama kalian Sari, Wati, Joko\. photo (http://127\.0\.0\.1:" + Phones.Port + @"/imgur/i/\d+\.png)");
         Assert.True(m.Success, Phones.Log);
-        Assert.NotEmpty(Unduh(m.Groups[1].Value));
+        Assert.Equal(new byte[] { 137, 80, 78, 71 }, Unduh(m.Groups[1].Value)[..4]);
     }
 
     [Fact]

@@ -134,6 +134,7 @@ public class SingleGameTests
         Assert.False(p.isLookMeja || p.canvasUI.transform.GetChild(1).gameObject.activeSelf);
         Phones.Run("tap Meja", "wait 1.5");
         Assert.True(p.isLookMeja && p.canvasUI.transform.GetChild(1).gameObject.activeSelf);
+        Assert.Equal(Phones.TinggiMeja(p.posDrop0, p.posDrop1, p.charaCam), cam.position.y, 3);
         Phones.Run("key Escape", "wait 1.5");
         Assert.False(p.isLookMeja || p.canvasUI.transform.GetChild(1).gameObject.activeSelf || p.canvasPause.activeSelf);
 
@@ -173,6 +174,11 @@ public class SingleGameTests
 
         Giliran(p.noPemain, "6|2", "1|1", "5|5");
         Phones.Run("tap Kartu0", "tap LightDrop0");
+        // Placed at a yaw under 45, the tile keeps it: its window wraps past 0.
+        p.kartuAwal.transform.eulerAngles = new Vector3(0, 20, 0);
+        p.kartuAwal.GetComponent<KartuDropS>().initRotAwal();
+        Phones.Run("wait 0.1");
+        Assert.Equal(20f, p.kartuAwal.transform.eulerAngles.y, 2);
         float yaw = p.kartuAwal.transform.eulerAngles.y;
         Phones.Run("drag KartuDrop(Clone) 30 0");
         Assert.InRange(System.Math.Abs(Beda(yaw, p.kartuAwal.transform.eulerAngles.y)), 40f, 45f);

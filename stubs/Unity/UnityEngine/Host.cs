@@ -168,7 +168,11 @@ namespace UnityEngine
                 behaviours.Remove(c as MonoBehaviour);
                 return;
             }
-            GameObject g = (GameObject)o;
+            if (!(o is GameObject g))
+            {
+                o.destroyed = true;
+                return;
+            }
             g.transform.parentT?.children.Remove(g.transform);
             g.transform.parentT = null;
             Mark(g);
