@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The scenes SplashS, LoginS and MenuS and the menu prefabs (notes/scenes.md 2.1-2.3, 3.5, 3.6).
+// The scenes SplashS, LoginS and MenuS and the menu prefabs.
 public static class MenuScenes
 {
     public static void Register()

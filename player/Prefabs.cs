@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The table prefabs (notes/scenes.md 3.1-3.4): the preview tile, the placed tile and the avatars.
+// The table prefabs: the preview tile, the placed tile and the avatars.
 public static class Prefabs
 {
     public const string KartuArena = "Card/KartuArena";

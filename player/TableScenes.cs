@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-// The scenes PlaySingleS, PlayMultiS, PlayMMS and LoadingS (notes/scenes.md 2.4-2.7).
+// The scenes PlaySingleS, PlayMultiS, PlayMMS and LoadingS.
 public static class TableScenes
 {
     static readonly Vector3 Tengah = new Vector3(0, 0.658f, 1.482f);

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6: the competition list and registration from the menu.
+// The competition list and registration from the menu.
 public class CompetitionListTests
 {
     const string C = "MenuRoot/canvasCompList", Row0 = C + "/panelCompI/panel0/list/PanelComp(Clone)/";

@@ -9,7 +9,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: competition play over Play Games rooms (GplusMultiS, PlayMultiS, the final and the prize).
+// Competition play over Play Games rooms (GplusMultiS, PlayMultiS, the final and the prize).
 public class CompetitionPlayTests
 {
     static readonly HttpClient http = new HttpClient();

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 8: the free match (LobbyMMS, InvitationMS, PlayMMS) from the menu to its result and the rematch.
+// The free match (LobbyMMS, InvitationMS, PlayMMS) from the menu to its result and the rematch.
 public class FreeMatchTests
 {
     static readonly string[] nama = { "Ana", "Dedi", "Eka" };

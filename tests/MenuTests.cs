@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 3: the start (SplashS -> LoginS -> MenuS) and the menu's own panels.
+// The start (SplashS -> LoginS -> MenuS) and the menu's own panels.
 public class MenuTests
 {
     static bool Aktif(string path) => Phones.Obj(path).activeInHierarchy;

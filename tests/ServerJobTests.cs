@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 4: the menu's server jobs against the stand-in server: registration, free coin, profile, shop, bought coins.
+// The menu's server jobs against the stand-in server: registration, free coin, profile, shop, bought coins.
 public class ServerJobTests
 {
     const string Bonus = "MenuRoot/canvasBonusCoin/btnCollect";

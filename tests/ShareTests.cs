@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: the winner's three shares (ShareS behind PlayMMS.tShare) name the real opponents.
+// The winner's three shares (ShareS behind PlayMMS.tShare) name the real opponents.
 public class ShareTests
 {
     static string data;

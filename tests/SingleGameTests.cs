@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using G = GlobalVarSingleS;
 
-// Issue 5: the single-player table (PlaySingleS) played from the menu to its result.
+// The single-player table (PlaySingleS) played from the menu to its result.
 public class SingleGameTests
 {
     // From the menu's single-player button to the table, before any turn timer can run out.
