@@ -177,11 +177,11 @@ public class GlobalVarMultiS : MonoBehaviour {
 		// hand-slot order; more than 7 tiles would overrun arrKPlayer.
 		for (int a = 0; a < totPemain; a++) {
 			int b = 0;
-			foreach (List<int> lji in arrPlayer [a]) {
+			foreach (List<int> kartu in arrPlayer [a]) {
 				if (arrKPlayer [a, b]) {
 					// Adds to skorPlayer without clearing it, so a second call doubles the score
 					// unless initAwal ran in between.
-					skorPlayer [a] += lji [0] + lji [1];
+					skorPlayer [a] += kartu [0] + kartu [1];
 				}
 				b++;
 			}

@@ -25,12 +25,12 @@ public class IsiListTGLS : MonoBehaviour
 		});
 		tglComp = jamSplit[0];
 
-		string[] tosplit = jamSplit[0].Split(new char[]
+		string[] tglSplit = jamSplit[0].Split(new char[]
 		{
 			'-'
 		});
 
-		tglT.text = convertHari(date.DayOfWeek.ToString()) + ", " + tosplit[2] + " " + convertBln(tosplit[1]) + " " + tosplit[0];
+		tglT.text = convertHari(date.DayOfWeek.ToString()) + ", " + tglSplit[2] + " " + convertBln(tglSplit[1]) + " " + tglSplit[0];
 		titleT.text = tkom_name;
 	}
 

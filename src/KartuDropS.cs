@@ -246,20 +246,20 @@ public class KartuDropS : MonoBehaviour {
 		// NilaiKartu.nilaiKartu.
 		int nkba = transform.GetChild (0).GetComponent<NilaiKartu> ().nilaiKartuAtas;
 		int nkbb = transform.GetChild (0).GetComponent<NilaiKartu> ().nilaiKartuBawah;
-		Transform cc = transform.GetChild (0).transform;
+		Transform titikTengah = transform.GetChild (0).transform;
 		if (posKe == 0) {
 			// A double matching the end lies crosswise, 90 degrees from the previous tile there,
 			// with the face centred.
 			if (nkbaOut == nkba && nkba == nkbb) {
 				transform.position = posDrop0.transform.position;
-				cc.localPosition = new Vector3 (0, 0, 0);
+				titikTengah.localPosition = new Vector3 (0, 0, 0);
 				transform.eulerAngles = new Vector3 (0, kartuPrev0+90, 0);
 				isBalak0 = true;
 			}else if (nkba == nkbaOut) {
 				transform.position = posDrop0.transform.position;
 				// The face is shifted 0.05 along local z so the matching half sits toward the
 				// chain; the look direction is flipped to match which half touches the end.
-				cc.localPosition = new Vector3 ( 0, 0, -0.05f);
+				titikTengah.localPosition = new Vector3 ( 0, 0, -0.05f);
 				lookPos = lookAtA0.transform.transform.position - transform.position;
 				// Flattening y keeps LookRotation to a yaw only, so the tile never tilts toward a
 				// marker set higher or lower.
@@ -269,7 +269,7 @@ public class KartuDropS : MonoBehaviour {
 				isBalak0 = false;
 			}else if (nkbb == nkbaOut) {
 				transform.position = posDrop0.transform.position;
-				cc.localPosition = new Vector3 (0,0,0.05f);
+				titikTengah.localPosition = new Vector3 (0,0,0.05f);
 				lookPos = lookAtA0.transform.transform.position - transform.position;
 				lookPos.y = 0;
 				transform.rotation= Quaternion.LookRotation (lookPos);
@@ -279,12 +279,12 @@ public class KartuDropS : MonoBehaviour {
 		}else if (posKe == 1) {
 			if (nkbbOut == nkba && nkba == nkbb) {
 				transform.position = posDrop1.transform.position;
-				cc.localPosition = new Vector3 (0,0,0);
+				titikTengah.localPosition = new Vector3 (0,0,0);
 				transform.eulerAngles = new Vector3 (0, kartuPrev1+90, 0);
 				isBalak1 = true;
 			}else if (nkbb == nkbbOut) {
 				transform.position = posDrop1.transform.position;
-				cc.localPosition = new Vector3 (0,0,0.05f);
+				titikTengah.localPosition = new Vector3 (0,0,0.05f);
 				lookPos = lookAtA1.transform.transform.position - transform.position;
 				lookPos.y = 0;
 				transform.rotation= Quaternion.LookRotation (lookPos);
@@ -292,7 +292,7 @@ public class KartuDropS : MonoBehaviour {
 				isBalak1 = false;
 			}else if (nkba == nkbbOut) {
 				transform.position = posDrop1.transform.position;
-				cc.localPosition = new Vector3 (0, 0, -0.05f);
+				titikTengah.localPosition = new Vector3 (0, 0, -0.05f);
 				lookPos = lookAtA1.transform.transform.position - transform.position;
 				lookPos.y = 0;
 				transform.rotation = Quaternion.LookRotation (-lookPos);

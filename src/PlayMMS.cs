@@ -1621,14 +1621,14 @@ public class PlayMMS : MonoBehaviour {
         LogS.instance.displayLog("\nShow notif Error");
         canvasInfo.SetActive(true);
         codeErr = code;
-        GameObject scFirstChild = canvasInfo.transform.GetChild(1).gameObject; ;
-        scFirstChild.transform.GetChild(0).GetComponent<Text>().text = err;
+        GameObject popupInfo = canvasInfo.transform.GetChild(1).gameObject; ;
+        popupInfo.transform.GetChild(0).GetComponent<Text>().text = err;
 
-        scFirstChild.GetComponent<RectTransform>().DOKill();
+        popupInfo.GetComponent<RectTransform>().DOKill();
         // The popup restarts from a small scale every time, and any running scale tween is killed
         // first, so a second message replays the bounce.
-        scFirstChild.GetComponent<RectTransform>().localScale = new Vector3(0.2f, 0.2f, 0.2f);
-        scFirstChild.GetComponent<RectTransform>().DOScale(new Vector3(1f, 1f, 1f), 0.75f).SetEase(Ease.OutBounce, 5f, 2.5f);
+        popupInfo.GetComponent<RectTransform>().localScale = new Vector3(0.2f, 0.2f, 0.2f);
+        popupInfo.GetComponent<RectTransform>().DOScale(new Vector3(1f, 1f, 1f), 0.75f).SetEase(Ease.OutBounce, 5f, 2.5f);
     }
     public void infoClose() {
         // The popup code decides what closing does. "DC" returns to the menu, "NW" resumes play,

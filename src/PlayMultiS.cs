@@ -1109,17 +1109,17 @@ public class PlayMultiS : MonoBehaviour
 		float rotY = 0;
 		// Seats on either side of this player, wrapping round the table. For example, with 4
 		// players seat 0 has neighbours 3 and 1.
-		int kuKe = noPemain - 1;
-		int ads = noPemain + 1;
-		if (kuKe < 0) {
-			kuKe = GlobalVarMultiS.totPemain - 1;
+		int noPemainBlkg = noPemain - 1;
+		int noPemainDpn = noPemain + 1;
+		if (noPemainBlkg < 0) {
+			noPemainBlkg = GlobalVarMultiS.totPemain - 1;
 		}
-		if (ads > GlobalVarMultiS.totPemain - 1) {
-			ads = 0;
+		if (noPemainDpn > GlobalVarMultiS.totPemain - 1) {
+			noPemainDpn = 0;
 		}
 		// The camera turns toward whichever neighbour is about to play. Any other seat is shown
 		// from the front view.
-		if (GlobalVarMultiS.turnPlayerKe == kuKe) {
+		if (GlobalVarMultiS.turnPlayerKe == noPemainBlkg) {
 			if (GlobalVarMultiS.totPemain == 4) {
 				rotY = charaCam.GetComponent<CameraRotate> ().terbesar;
 			} else if (GlobalVarMultiS.totPemain == 3) {
@@ -1137,7 +1137,7 @@ public class PlayMultiS : MonoBehaviour
 					rotY = charaCam.GetComponent<CameraRotate> ().terbesar;//player2
 				}
 			}
-		} else if (GlobalVarMultiS.turnPlayerKe == ads) {
+		} else if (GlobalVarMultiS.turnPlayerKe == noPemainDpn) {
 			if (GlobalVarMultiS.totPemain == 4) {
 				rotY = charaCam.GetComponent<CameraRotate> ().terkecil;
 			} else if (GlobalVarMultiS.totPemain == 3) {

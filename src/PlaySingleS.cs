@@ -72,8 +72,8 @@ public class PlaySingleS : MonoBehaviour {
 		// avatars.
 		for (int i = 0; i < 4; i++) {
 			//randomize avatar
-			int randAvatarCewek = Random.Range(0, 5);
-			if (randAvatarCewek < 3 && !isPlayerCreate) {
+			int randNoPemain = Random.Range(0, 5);
+			if (randNoPemain < 3 && !isPlayerCreate) {
 				buat (i);
 			} else if (i == 3 && !isPlayerCreate) {
 				buat (i);

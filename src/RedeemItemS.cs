@@ -20,11 +20,11 @@ public class RedeemItemS : MonoBehaviour
         StartCoroutine(getImg(urlImg));
     }
 
-    IEnumerator getImg(string ulrImg)
+    IEnumerator getImg(string urlImg)
     {
         var pict = transform.GetChild(0).GetComponent<Image>();
 
-        using UnityWebRequest www = UnityWebRequest.GetTexture(ulrImg);
+        using UnityWebRequest www = UnityWebRequest.GetTexture(urlImg);
         yield return www.Send();
         if (www.responseCode == 200)
         {

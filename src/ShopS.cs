@@ -311,11 +311,11 @@ public class ShopS : MonoBehaviour
     {
         contRedeem = listPanel.transform.GetChild(1).GetChild(0).gameObject;
 
-        GameObject _objShive = Instantiate(listPrefabRedeem, Vector3.zero, Quaternion.identity);
-        _objShive.GetComponent<RectTransform>().SetParent(contRedeem.GetComponent<RectTransform>());
-        _objShive.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+        GameObject objRedeem = Instantiate(listPrefabRedeem, Vector3.zero, Quaternion.identity);
+        objRedeem.GetComponent<RectTransform>().SetParent(contRedeem.GetComponent<RectTransform>());
+        objRedeem.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-        _objShive.GetComponent<RedeemItemS>().init(_stat, urlImg, _id, _redName, _priceP, _typePrize, _opName, _opID);
+        objRedeem.GetComponent<RedeemItemS>().init(_stat, urlImg, _id, _redName, _priceP, _typePrize, _opName, _opID);
 
     }
 
