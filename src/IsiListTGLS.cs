@@ -17,9 +17,8 @@ public class IsiListTGLS : MonoBehaviour
 		id_tkom = _id_tkom;
 		tkom_tmode = _tkom_tmode;
 
-		string starotdate = tkom_start;
 		DateTime date = DateTime.Parse(tkom_start);
-		string[] jamSplit = starotdate.Split(new char[]
+		string[] jamSplit = tkom_start.Split(new char[]
 		{
 			'T'
 		});

@@ -859,7 +859,7 @@ public class PlayMMS : MonoBehaviour {
                     kartuAwal.transform.GetChild(0).position.y - 0.045f,
                     kartuAwal.transform.GetChild(0).position.z);
 
-                GameObject ch = Instantiate(kartuDrop, posSpawn, kartuAwal.transform.GetChild(0).rotation) as GameObject;
+                GameObject ch = Instantiate(kartuDrop, posSpawn, kartuAwal.transform.GetChild(0).rotation);
 
                 // The tile's values come from the local hand when this client made the move, and
                 // from the received message otherwise.

@@ -1073,7 +1073,7 @@ public class PlayMultiS : MonoBehaviour
 		float disPanelB0B1 = PanB0B1.magnitude;
 
 		// Converts degrees to radians and takes the tangent of half the vertical field of view.
-		float tanx = Mathf.Tan (0.017453292f * Camera.main.fieldOfView / 2);
+		float tanx = Mathf.Tan (Mathf.Deg2Rad * Camera.main.fieldOfView / 2);
 		float trotY = (float)Screen.height / Screen.width;
 		// Camera height needed for half the distance between the two open ends to fit the view.
 		// For example, ends 2 apart with tanx 0.5 and trotY 1 give 2 units, and the camera sits at

@@ -383,7 +383,7 @@ public class PlaySingleS : MonoBehaviour {
 
 				// Spawned 0.04 above the preview card so it sits on top of the table surface.
 				Vector3 posKartu = new Vector3(kartuAwal.transform.GetChild(0).position.x, kartuAwal.transform.GetChild(0).position.y + 0.04f, kartuAwal.transform.GetChild(0).position.z);
-				GameObject kartuArena = Instantiate (kartuDrop, posKartu, kartuAwal.transform.GetChild(0).rotation) as GameObject;
+				GameObject kartuArena = Instantiate (kartuDrop, posKartu, kartuAwal.transform.GetChild(0).rotation);
 
 				kartuArena.GetComponent<NilaiKartu> ().nilaiKartu(GlobalVarSingleS.arrPlayer [GlobalVarSingleS.turnPlayerKe] [kartuClickKe] [0], GlobalVarSingleS.arrPlayer [GlobalVarSingleS.turnPlayerKe] [kartuClickKe] [1]);
 
