@@ -1003,8 +1003,8 @@ public class PlayMMS : MonoBehaviour {
                                     nilaiKartuArenaAtas +
                                     ", " + nilaiKartuArenaBawah + " = "
                                     + nilaiKartuDitanganAtas + ", " + nilaiKartuDitanganBawah + "\n");
-        // Opening move: a normal round requires the 0-0 tile (a smaller table the lowest dealt tile
-        // that cekKartuInHandPlayer picked), and a rematch accepts any double.
+        // Opening move: a normal round requires the 0-0 tile (a smaller table requires the lowest dealt
+        // tile that cekKartuInHandPlayer picked), and a rematch accepts any double.
         if (GlobalVarMMS.dropKe == 0) {
             if (PlayerStatS.instance.isRematch) {
                 if (nilaiKartuDitanganAtas == nilaiKartuDitanganBawah) {
